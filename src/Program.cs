@@ -1,0 +1,18 @@
+namespace HotPotato
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        static void Main(string[] args)
+        {
+            // Disposing the game releases the graphics device and content once Run returns.
+            using (Game1 game = new Game1())
+            {
+                game.Run();
+            }
+        }
+    }
+
+}
