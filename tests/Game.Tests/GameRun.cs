@@ -30,7 +30,7 @@ namespace HotPotato.Tests
         }
 
         public Game1 Game { get; private set; }
-        public string Screen { get { return Game.GraphicsDevice.Screen; } }
+        public string Screen { get { return Game.GraphicsDevice.Screen ?? ""; } }
         public string[] Lines { get { return mOutput.ToString().Split(Environment.NewLine); } }
 
         public void Seconds(float seconds)
@@ -49,7 +49,7 @@ namespace HotPotato.Tests
             float seconds = 0.0f;
             while (!done())
             {
-                Assert.True(seconds < maxSeconds, "not reached in time; last " + Screen);
+                Assert.True(seconds < maxSeconds, "not reached in time:\n" + string.Join("\n", Lines.Skip(Lines.Length - 15)));
                 Game.Tick();
                 seconds += FrameSeconds;
             }
