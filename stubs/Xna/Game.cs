@@ -14,13 +14,11 @@ namespace Microsoft.Xna.Framework
 {
     public class GameTime
     {
-        public GameTime(TimeSpan totalGameTime, TimeSpan elapsedGameTime)
+        public GameTime(TimeSpan elapsedGameTime)
         {
-            TotalGameTime = totalGameTime;
             ElapsedGameTime = elapsedGameTime;
         }
 
-        public TimeSpan TotalGameTime { get; private set; }
         public TimeSpan ElapsedGameTime { get; private set; }
     }
 
@@ -28,10 +26,7 @@ namespace Microsoft.Xna.Framework
     {
         public GameComponent(Game game)
         {
-            Game = game;
         }
-
-        public Game Game { get; private set; }
 
         public virtual void Initialize()
         {
@@ -47,7 +42,6 @@ namespace Microsoft.Xna.Framework
         static readonly TimeSpan sStep = TimeSpan.FromTicks(166667);
 
         bool mInitialized;
-        TimeSpan mTotalTime;
 
         public Game()
         {
@@ -133,8 +127,7 @@ namespace Microsoft.Xna.Framework
                 mInitialized = true;
                 Initialize();
             }
-            mTotalTime += sStep;
-            GameTime gameTime = new GameTime(mTotalTime, sStep);
+            GameTime gameTime = new GameTime(sStep);
             Update(gameTime);
             GraphicsDevice.BeginFrame();
             Draw(gameTime);

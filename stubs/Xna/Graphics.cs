@@ -245,11 +245,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class EffectParameter
     {
-        public Matrix Value { get; private set; }
-
         public void SetValue(Matrix value)
         {
-            Value = value;
         }
     }
 
