@@ -33,6 +33,14 @@ namespace HotPotato.Tests
         public string Screen { get { return Game.GraphicsDevice.Screen ?? ""; } }
         public string[] Lines { get { return mOutput.ToString().Split(Environment.NewLine); } }
 
+        /// <summary>
+        /// The last line printed of a kind, such as "music" or "vibration".
+        /// </summary>
+        public string LastLine(string kind)
+        {
+            return Lines.Last(l => l.StartsWith(kind + ":"));
+        }
+
         public void Seconds(float seconds)
         {
             for (int frame = 0; frame * FrameSeconds < seconds; frame++)

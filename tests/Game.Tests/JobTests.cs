@@ -32,8 +32,8 @@ namespace HotPotato.Tests
             {
                 run.Until(() => run.Screen == "screen: [background] " + count, 3.0f);
             }
-            run.Until(() => run.Lines.Last(l => l.StartsWith("music:")) != "music: paused", 3.0f);
-            return run.Lines.Last(l => l.StartsWith("music:"));
+            run.Until(() => run.LastLine("music") != "music: paused", 3.0f);
+            return run.LastLine("music");
         }
 
         [Fact]
@@ -61,7 +61,7 @@ namespace HotPotato.Tests
             using (GameRun run = new GameRun().ToMenu())
             {
                 Assert.Equal(MainMenu, run.Screen);
-                Assert.Equal(@"music: Audio\Music\12_final", run.Lines.Last(l => l.StartsWith("music:")));
+                Assert.Equal(@"music: Audio\Music\12_final", run.LastLine("music"));
 
                 run.Press(Buttons.DPadUp);
                 Assert.Equal(0, Count(run, @"sound: Audio\Waves\select"));
@@ -87,12 +87,12 @@ namespace HotPotato.Tests
                 float roundSeconds = run.UntilScreen(GameOver, 41.0f);
                 Assert.InRange(roundSeconds, 9.9f, 40.1f);
                 Assert.Contains(@"sound: Audio\Waves\sound_buzzer", run.Lines);
-                Assert.Equal("vibration: One 1 1", run.Lines.Last(l => l.StartsWith("vibration:")));
+                Assert.Equal("vibration: One 1 1", run.LastLine("vibration"));
 
                 run.Press(Buttons.A);
                 run.Until(() => run.Screen == MainMenu, 3.0f);
-                Assert.Equal("vibration: One 0 0", run.Lines.Last(l => l.StartsWith("vibration:")));
-                Assert.Equal(@"music: Audio\Music\12_final", run.Lines.Last(l => l.StartsWith("music:")));
+                Assert.Equal("vibration: One 0 0", run.LastLine("vibration"));
+                Assert.Equal(@"music: Audio\Music\12_final", run.LastLine("music"));
             }
         }
 
@@ -104,13 +104,13 @@ namespace HotPotato.Tests
                 run.Press(Buttons.Start);
                 run.UntilScreen("3", 4.0f);
                 run.Press(Buttons.Start);
-                run.Until(() => run.Lines.Last(l => l.StartsWith("music:")) != "music: paused", 5.0f);
+                run.Until(() => run.LastLine("music") != "music: paused", 5.0f);
                 run.Seconds(1.0f);
                 Assert.Equal("screen: [background]", run.Screen);
 
                 run.Press(Buttons.Start);
                 run.UntilScreen(Paused.Substring(8), 1.0f);
-                Assert.Equal("music: paused", run.Lines.Last(l => l.StartsWith("music:")));
+                Assert.Equal("music: paused", run.LastLine("music"));
 
                 run.Seconds(45.0f);
                 Assert.Equal(Paused, run.Screen);
@@ -137,7 +137,7 @@ namespace HotPotato.Tests
                 StartRound(run);
                 GamePad.SetState(PlayerIndex.One, new GamePadState(false, 0));
                 run.UntilScreen("Please reconnect controller in port one.", 1.0f);
-                Assert.Equal("music: paused", run.Lines.Last(l => l.StartsWith("music:")));
+                Assert.Equal("music: paused", run.LastLine("music"));
 
                 GamePad.SetState(PlayerIndex.One, new GamePadState(true, 0));
                 run.Until(() => run.Screen == Paused, 1.0f);
