@@ -112,7 +112,7 @@ namespace HotPotato
                     y1 += iy;
                     error += dx;
 
-                    if (error > dy)
+                    if (error >= dy)
                     {
                         x1 += ix;
                         error -= dy;
@@ -135,7 +135,7 @@ namespace HotPotato
                     x1 += ix;
                     error += dy;
 
-                    if (error > dx)
+                    if (error >= dx)
                     {
                         y1 += iy;
                         error -= dx;

@@ -175,7 +175,10 @@ namespace HotPotato
                     // Waits just over two seconds with nobody signed in before opening the sign-in
                     // prompt, which asks for a single player.
                     if (mSignInDelay > 2.0f)
+                    {
                         Guide.ShowSignIn(1, false);
+                        mSignInDelay = 0.0f;
+                    }
                 }
             }
             else
@@ -224,7 +227,7 @@ namespace HotPotato
                     else // GamePad active. Check all controller commands.
                     {
                         // GetSignedInGamer throws when the master pad has no signed-in gamer; the
-                        // catch makes that frame take no input instead of crashing.
+                        // catch pauses the game, and the pause menu then quits to the main menu.
                         try
                         {
                             CheckJoyConnect(mMasterPlayerIndex);
@@ -233,6 +236,7 @@ namespace HotPotato
                         }
                         catch
                         {
+                            PauseGame();
                         }
                     }
                 }

@@ -21,6 +21,7 @@ namespace HotPotato
             Vector2 dest;
             float ySpacing = spacing/2f;
             int iters = 0;
+            DrawLineBoltBegin(seed);
             while (curY-start.Y < end.Y-start.Y)
             {
                 if (iters++ % 2 == 0)
@@ -34,9 +35,6 @@ namespace HotPotato
                 dest += GetRandomInRadius(radius);
 
 
-                // Reseeding before every leg gives every leg the same jitter sequence for a given
-                // seed.
-                DrawLineBoltBegin(seed);
                 DrawLineBolt(mGfxMan, prevStart, dest, width, color, spacing, radius);
                 prevStart = dest;
 
@@ -64,8 +62,12 @@ namespace HotPotato
                 circlePoints.Add(lineEnd + circleCenter);
             }
 
-            // The last point is not joined back to the first, so the ring stays open by one step.
-            mGfxMan.DrawLineConnected(circlePoints, width, color);
+            // The last point is joined back to the first, each step drawn as a jittered bolt.
+            circlePoints.Add(circlePoints[0]);
+            for (int i = 1; i < circlePoints.Count; i++)
+            {
+                DrawLineBolt(mGfxMan, circlePoints[i - 1], circlePoints[i], width, color, spacing, radius);
+            }
         }
 
         public static void DrawLineBoltBegin(int seed)
@@ -138,12 +140,11 @@ namespace HotPotato
         }
         
         /// <summary>
-        /// The random value is used directly as an angle in radians, so directions cover only the
-        /// arc from 0 to the generator's upper bound, not the whole circle.
+        /// Offset of exactly radius in a random direction over the full circle.
         /// </summary>
         private static Vector2 GetRandomInRadius(float radius)
         {
-            float rand = (float)(GameSys.Instance.GetRandomF());
+            float rand = (float)(GameSys.Instance.GetRandomF() * Math.PI * 2);
             Vector2 randVec = new Vector2((float)Math.Sin(rand), (float)Math.Cos(rand));
             randVec *= radius;
             return randVec;

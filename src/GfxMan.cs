@@ -63,7 +63,7 @@ namespace HotPotato
         /// <summary>
         /// Draws unroll = depth*5 + 1 stacked black copies, each stepping up by scale, then the
         /// colour text above them; depth 1.2 gives 7 shadow layers. Shadow alpha splits the text
-        /// alpha across layers with integer division, so low alphas drop to zero.
+        /// alpha across the layers.
         /// </summary>
         public void DrawText(string text, Vector2 position, Color color, float scale, float depth,bool center)
         {
@@ -72,7 +72,7 @@ namespace HotPotato
             Vector2 posideekNow = position;
             posideekNow.Y -= unroll;
             float filter = 1f * scale;
-            float acceperationory = color.A / (unroll) / 255f;
+            float acceperationory = color.A / (float)(unroll) / 255f;
 
             for (int idx = 0; idx < unroll; idx++)
             {
@@ -100,10 +100,10 @@ namespace HotPotato
 
             /////FLOAT IN CENTER/////
             Vector2 centerScreen = new Vector2(mScreenResolution.X / 2, mScreenResolution.Y / 2);
-            // Shrinks positions 5% toward the centre to match the projection inset, then maps
-            // virtual 852x480 units to backbuffer pixels.
+            // Shrinks positions toward the centre by the projection's 1 / (1 + 2 * safePercent)
+            // to match its inset, then maps virtual 852x480 units to backbuffer pixels.
             position -= centerScreen;
-            position *= 0.95f;
+            position *= 1.0f / (1.0f + 2.0f * safePercent);
             position += centerScreen;
             const float scalePreScale = 0.55f;
             scale *= 0.95f;
@@ -161,9 +161,8 @@ namespace HotPotato
             foreach (EffectPass pass in mBasicEffect.CurrentTechnique.Passes)
             {
                 pass.Begin();
-                // Color.A is a byte, so this is true for almost every colour and blending is then
-                // left enabled for later draws.
-                if (color.A != 1)
+                // Color.A is a byte: blending is enabled for any colour that is not opaque.
+                if (color.A != 255)
                 {
                     mGraphicsMan.GraphicsDevice.RenderState.AlphaBlendEnable = true;
                 }

@@ -123,8 +123,7 @@ namespace HotPotato
         private void GetPointOffset(Vector2 pointA, Vector2 pointB, float offset, out Vector2 p1, out Vector2 p2)
         {
             Vector2 d = pointB - pointA;
-            d.X = d.X * .0000163267f + d.X;
-            d.Y = (-d.X + d.Y * .0000163267f);
+            d = new Vector2(d.X * .0000163267f + d.Y, -d.X + d.Y * .0000163267f);
             d.Normalize();
 
             p1 = d * offset + pointA;
@@ -143,7 +142,7 @@ namespace HotPotato
             {
                 GraphicsDevice device = gfxMan.GraphicsDeviceManager.GraphicsDevice;
                 device.RenderState.CullMode = CullMode.None;
-                device.DrawUserPrimitives(PrimitiveType.TriangleStrip, mVertList, 0, mPrimCount - 2);
+                device.DrawUserPrimitives(PrimitiveType.TriangleStrip, mVertList, mOffsetIdx, mPrimCount - 2);
             }
         }
     }

@@ -50,9 +50,7 @@ namespace HotPotato
 
         public void Update(GameTime time)
         {
-            // Milliseconds is only the millisecond part of the span, so a frame of one second or
-            // longer loses its whole seconds.
-            double elapsedTime = time.ElapsedGameTime.Milliseconds/1000f;
+            double elapsedTime = time.ElapsedGameTime.TotalMilliseconds/1000f;
 
             if (mSlowMotion)
             {

@@ -62,7 +62,8 @@ namespace HotPotato
 			mSelection = 0;
 			mActionLock = false;
 			mInputDelay = 1.0f;
-			// Music is paused for the menu's lifetime. Both outro branches resume it.
+			// Music is paused for the menu's lifetime. Both outro branches resume it; after a
+			// quit, GameInit starts the title music instead.
 			mWorld.PauseMusic();
 		}
 		#endregion
@@ -118,13 +119,14 @@ namespace HotPotato
 					mBuildTime = 0;
 					mMarkForDelete = true;
 
-					//Resume game
-					if (mSelection == 1)
+					//Resume game, unless PauseQuitGame has already sent the game to GameInit
+					bool quit = mWorld.GameLogic.GetGameState() == GameLogic.GameState.GameInit;
+					if (mSelection == 1 && !quit)
 					{
 						mWorld.GameLogic.SetGameState(GameLogic.GameState.PauseOptions);
 						mWorld.UnPauseMusic();
 					}
-					else
+					else if (!quit)
 					{
 						mWorld.GameLogic.SetGameState(GameLogic.GameState.LevelPlay);
 						mWorld.GameLogic.UnPauseGame();

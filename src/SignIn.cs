@@ -205,7 +205,7 @@ namespace HotPotato
             {
                 y = 100.0f;
 
-                gfxMan.DrawText("Controller " + PlayerIndexToString(mPlayerIndex) + " is not signed in", new Vector2(425.0f, y), col, 0.0f, 1.0f, true);
+                gfxMan.DrawText("Controller " + PlayerIndexToString(mPlayerIndex) + " is not signed in", new Vector2(425.0f, y), col, titleScale, 1.0f, true);
                 y += h;
 
                 gfxMan.DrawText("Would you like to sign in?", new Vector2(425.0f, y), col, titleScale, 1.0f, true);

@@ -16,9 +16,9 @@ namespace HotPotato.Tests
     sealed class GameRun : IDisposable
     {
         /// <summary>
-        /// The game time of one frame: Linetrix reads whole milliseconds of the 1/60 s step.
+        /// The game time of one frame: the stand-in's fixed 1/60 s step.
         /// </summary>
-        public const float FrameSeconds = 0.016f;
+        public const float FrameSeconds = 1.0f / 60.0f;
 
         readonly TextWriter mConsole = Console.Out;
         readonly StringWriter mOutput = new StringWriter();

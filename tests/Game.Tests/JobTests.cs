@@ -251,13 +251,13 @@ namespace HotPotato.Tests
         }
 
         [Fact]
-        public void SignInPrompt_PadWithoutProfileIsAsked_CancelReturnsToTheMenu_OkSignsInAndTheRoundGoesOn()
+        public void SignInPrompt_PadWithoutProfileIsAsked_CancelReturnsToTheMenu_OkSignsInAndTheRoundGoesOn_SigningOutQuits()
         {
             using (GameRun run = new GameRun().ToMenu())
             {
                 GamePad.SetState(PlayerIndex.Two, new GamePadState(true, 0));
                 run.Press(Buttons.Start, PlayerIndex.Two);
-                run.UntilScreen("Would you like to sign in? | Ok | Cancel", 2.0f);
+                run.UntilScreen("Controller two is not signed in | Would you like to sign in? | Ok | Cancel", 2.0f);
                 run.Seconds(1.0f);
                 run.Press(Buttons.B, PlayerIndex.Two);
                 run.Until(() => run.Screen == MainMenu, 3.0f);
@@ -268,6 +268,12 @@ namespace HotPotato.Tests
                 run.Press(Buttons.A, PlayerIndex.Two);
                 Assert.Contains("guide: sign-in Two", run.Lines);
                 run.Until(() => run.Screen == "screen: [background] 5", 3.0f);
+
+                // Pad two, the master, signs out during play while pad one stays signed in.
+                run.Until(() => run.LastLine("music") != "music: paused", 8.0f);
+                SignedInGamer.SignOutAll();
+                Guide.ShowSignIn(1, false);
+                run.Until(() => run.Screen == MainMenu, 3.0f);
             }
         }
     }
