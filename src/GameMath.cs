@@ -34,8 +34,8 @@ namespace HotPotato
 			float pre = (p4.X - p3.X) * (p1.Y - p3.Y) - (p4.Y - p3.Y) * (p1.X - p3.X);
 			float post = (p2.X - p1.X) * (p1.Y - p3.Y) - (p2.Y - p1.Y) * (p1.X - p3.X);
 			// x is the parameter along p1-p2 and y along p3-p4; 0 and 1 are the segment ends.
-			float x = pre / (float)d;
-			float y = post / (float)d;
+			float x = pre / d;
+			float y = post / d;
 
 
 			// Check if the x and y coordinates are within both lines

@@ -58,7 +58,7 @@ namespace HotPotato
             // zero divides by zero.
             for (int angle = 0; angle < 360; angle += 360 / segments)
             {
-                Vector2 lineEnd = new Vector2((float)(circleRadius * (float)Math.Sin(angle * Math.PI / 180f)), (float)(circleRadius * (float)Math.Cos(angle * Math.PI / 180f)));
+                Vector2 lineEnd = new Vector2(circleRadius * (float)Math.Sin(angle * Math.PI / 180f), circleRadius * (float)Math.Cos(angle * Math.PI / 180f));
                 circlePoints.Add(lineEnd + circleCenter);
             }
 
@@ -83,7 +83,7 @@ namespace HotPotato
         {
             Vector2 diff = end - start;
             float dist = diff.Length();
-            int nBolts = (int)((float)dist / (float)spacing);
+            int nBolts = (int)(dist / spacing);
 
             List<Vector2> points = new List<Vector2>();
             Vector2 lineDir = start;
@@ -108,7 +108,7 @@ namespace HotPotato
         {
             Vector2 diff = end - start;
             float dist = diff.Length();
-            int nBolts = (int)((float)dist / (float)spacing);
+            int nBolts = (int)(dist / spacing);
 
             List<Vector2> points = new List<Vector2>();
             Vector2 lineDir = start;

@@ -29,8 +29,7 @@ namespace HotPotato
             {
                 // The sine term runs between -0.5 and 0.5, so the result ranges from 0.5 to 1.5.
                 // With hz = 0.1 one full cycle takes 0.2 seconds of accumulated time.
-                float s1 = (float)(Math.Sin((mTime / mHz) * Math.PI) / 2.0f) + 1;
-                return s1;
+                return (float)(Math.Sin((mTime / mHz) * Math.PI) / 2.0f) + 1;
             }
             else if (mType == Type.Random)
             {

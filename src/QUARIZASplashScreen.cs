@@ -112,7 +112,7 @@ namespace HotPotato
         public void UpdateSoundLevels()
         {
             // Levels are percentages from 0 to 100; MediaPlayer.Volume takes a value from 0 to 1.
-            MediaPlayer.Volume = (float)mMusicLevel / 100f;
+            MediaPlayer.Volume = mMusicLevel / 100f;
         }
 
         public void LoadContent(ContentManager content)
@@ -449,8 +449,8 @@ namespace HotPotato
 
             // Centres the text horizontally at mid-height. "LOADING" sits 200 pixels lower; on a
             // 720-pixel back buffer that is y = 560.
-            Vector2 sloganPosition = new Vector2(backBufferWidth / 2 - mFont.MeasureString(sloganText).X / 2, (float)(backBufferHeight / 2));
-            Vector2 loadingPosition= new Vector2(backBufferWidth / 2 - mFont.MeasureString(loadingText).X / 2, (float)(backBufferHeight / 2) + 200);
+            Vector2 sloganPosition = new Vector2(backBufferWidth / 2 - mFont.MeasureString(sloganText).X / 2, backBufferHeight / 2);
+            Vector2 loadingPosition= new Vector2(backBufferWidth / 2 - mFont.MeasureString(loadingText).X / 2, backBufferHeight / 2 + 200);
 
             mSpriteBatch.Begin();            
             // Draw order matters: background, then text, then the full-screen logo. As its alpha

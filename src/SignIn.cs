@@ -173,7 +173,7 @@ namespace HotPotato
             h = 40.0f;
 
             col = World.GetLineColor();
-            col.A = (byte)new Color(0.0f, 0.0f, 0.0f, mBuildTime).A;
+            col.A = new Color(0.0f, 0.0f, 0.0f, mBuildTime).A;
 
             if (mOnlineReq)
             {
@@ -187,7 +187,7 @@ namespace HotPotato
             }
 
             col = World.GetLineColor();
-            col.A = (byte)new Color(0.0f, 0.0f, 0.0f, mBuildTime).A;
+            col.A = new Color(0.0f, 0.0f, 0.0f, mBuildTime).A;
 
             float titleScale = 0.4f;
 

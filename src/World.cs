@@ -155,43 +155,25 @@ namespace HotPotato
 
             mIGSongs = new List<Song>();
 
-            Song s0 = content.Load<Song>("Audio\\Music\\1_final");
-            Song s1 = content.Load<Song>("Audio\\Music\\2_final");
-            Song s2 = content.Load<Song>("Audio\\Music\\3_final");
-            Song s3 = content.Load<Song>("Audio\\Music\\4_final");
-            Song s4 = content.Load<Song>("Audio\\Music\\5_final");
-            Song s5 = content.Load<Song>("Audio\\Music\\6_final");
-            Song s6 = content.Load<Song>("Audio\\Music\\7_final");
-            Song s7 = content.Load<Song>("Audio\\Music\\8_final");
-            Song s8 = content.Load<Song>("Audio\\Music\\9_final");
-            Song s9 = content.Load<Song>("Audio\\Music\\10_final");
-            Song s10 = content.Load<Song>("Audio\\Music\\11_final");
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\1_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\2_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\3_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\4_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\5_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\6_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\7_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\8_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\9_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\10_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\11_final"));
             // Title track "12_final" is also loaded here as an in-game song, so it can come up in
             // the shuffled play list.
-            Song s11 = content.Load<Song>("Audio\\Music\\12_final");
-            Song s12 = content.Load<Song>("Audio\\Music\\13");
-            Song s13 = content.Load<Song>("Audio\\Music\\14");
-            Song s14 = content.Load<Song>("Audio\\Music\\15");
-            Song s15 = content.Load<Song>("Audio\\Music\\16");
-            Song s16 = content.Load<Song>("Audio\\Music\\17");
-
-            mIGSongs.Add(s0);
-            mIGSongs.Add(s1);
-            mIGSongs.Add(s2);
-            mIGSongs.Add(s3);
-            mIGSongs.Add(s4);
-            mIGSongs.Add(s5);
-            mIGSongs.Add(s6);
-            mIGSongs.Add(s7);
-            mIGSongs.Add(s8);
-            mIGSongs.Add(s9);
-            mIGSongs.Add(s10);
-            mIGSongs.Add(s11);
-            mIGSongs.Add(s12);
-            mIGSongs.Add(s13);
-            mIGSongs.Add(s14);
-            mIGSongs.Add(s15);
-            mIGSongs.Add(s16);
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\12_final"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\13"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\14"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\15"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\16"));
+            mIGSongs.Add(content.Load<Song>("Audio\\Music\\17"));
 
             // Subscribes once per LoadContent; calling LoadContent again would add the handler a
             // second time.

@@ -81,7 +81,7 @@ namespace HotPotato
             col = mTextColor;
             // Alpha follows mMoveTime, which keeps growing past 1, but Color clamps it, so the
             // text stays fully opaque.
-            col.A = (byte)new Color(0.0f, 0.0f, 0.0f, mMoveTime).A;
+            col.A = new Color(0.0f, 0.0f, 0.0f, mMoveTime).A;
             gfxMan.DrawText(mText, new Vector2(mLeft.X, y), col, mScale, 1.0f, true);
             gfxMan.DrawText(mText, new Vector2(mRight.X, y), col, mScale, 1.0f, true);
 
