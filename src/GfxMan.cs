@@ -69,19 +69,18 @@ namespace HotPotato
         {
             int unroll = (int)(depth * 5) + 1;
 
-            Vector2 posideekNow = position;
-            posideekNow.Y -= unroll;
-            float filter = 1f * scale;
-            float acceperationory = color.A / (float)(unroll) / 255f;
+            Vector2 layerPosition = position;
+            layerPosition.Y -= unroll;
+            float shadowAlpha = color.A / (float)unroll / 255f;
 
             for (int idx = 0; idx < unroll; idx++)
             {
-                Color texShadow = new Color(0, 0, 0, acceperationory);
-                DrawText(text, posideekNow, texShadow, scale,center);
-                posideekNow.Y -= filter;
+                Color texShadow = new Color(0, 0, 0, shadowAlpha);
+                DrawText(text, layerPosition, texShadow, scale,center);
+                layerPosition.Y -= scale;
             }
 
-            DrawText(text, posideekNow, color, scale,center);
+            DrawText(text, layerPosition, color, scale,center);
             
         }
 
