@@ -177,9 +177,9 @@ namespace HotPotato
 				srcYOffset += offsetY;
 
 			//Draw the title, no offset animation
-			Vector2 mInters = new Vector2(sDestX, 200.0f);
+			Vector2 titlePosition = new Vector2(sDestX, 200.0f);
 			float scale = 0.8f;
-			gfxMan.DrawText("Hot Potato HD", mInters, new Color(179, 145, 245), scale, 1.2f, true);
+			gfxMan.DrawText("Hot Potato HD", titlePosition, new Color(179, 145, 245), scale, 1.2f, true);
 
 			//Draw the menu with an offset animation
 			for (int i = 0; i < mMenuList.Count; i++)
@@ -197,8 +197,8 @@ namespace HotPotato
 				if (i % 2 == 1)
 				{
 					float offs = 400.0f;
-					float destX = sDestX - offs;
-					pos = Vector2.Lerp(new Vector2(destX, sSrcY), new Vector2(sDestX, sSrcY), mBuildTime);
+					float srcX = sDestX - offs;
+					pos = Vector2.Lerp(new Vector2(srcX, sSrcY), new Vector2(sDestX, sSrcY), mBuildTime);
 				}
 
 				// Alpha follows build time, so items fade in during the intro and fade out during

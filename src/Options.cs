@@ -23,7 +23,7 @@ namespace HotPotato
         public Transition mTransition;
 
         /// <summary>
-        /// Slide endpoints; Draw uses literal values that match these rather than the constants.
+        /// Slide endpoints.
         /// </summary>
         const float sDestY = 150f, sDestX = 428 , sSrcY = 150f, sSrcX = 828;
         const float sTitleDestX = 428, sTitleDestY = 210, sTitleSrcX = 428, sTitleSrcY = 210;
@@ -182,11 +182,11 @@ namespace HotPotato
         {
             float Y = 0;
             float Yoffset = 40;
-            Color starColor = World.GetLineColor();
+            Color textColor = World.GetLineColor();
             // mBuildTime doubles as alpha, so text and background fade with the slide.
             Color blackBackgroundColor = new Color(0, 0, 0, mBuildTime);
 
-            starColor.A = blackBackgroundColor.A;
+            textColor.A = blackBackgroundColor.A;
             float scale = 0.2f;
 
             if (mFromPause)
@@ -196,7 +196,7 @@ namespace HotPotato
                 gfxMan.DrawQuad(new Vector2(-50, -50), new Vector2(900, 550), new Color(Color.White.ToVector3(), mBuildTime / 2));
             }
 
-            gfxMan.DrawText("How To Play", new Vector2(425f, 100f), starColor, .3f,1.2f, true);
+            gfxMan.DrawText("How To Play", new Vector2(425f, 100f), textColor, .3f,1.2f, true);
             for (int a = 0; a < mMenuList.Count; ++a)
             {
                 float vScale = scale;
@@ -208,27 +208,27 @@ namespace HotPotato
                     vScale = scale + (mBuildTime == 1f ? mWorld.GetTextOscValue(.03f) : 0f);
                 }
 
-                Vector2 dest = Vector2.Lerp(new Vector2(sSrcX,150f ), new Vector2(428, 150f), mBuildTime);
+                Vector2 pos = Vector2.Lerp(new Vector2(sSrcX, sSrcY), new Vector2(sDestX, sDestY), mBuildTime);
                 // Odd lines slide in from the left (28) and even lines from the right (828), both
                 // landing at x = 428.
                 if (a % 2 == 1)
                 {
-                    float yoffset = 400;
-                    float start = 428 - yoffset;
-                    dest = Vector2.Lerp(new Vector2(start, 150), new Vector2(428, 150f), mBuildTime);
+                    float offs = 400;
+                    float srcX = sDestX - offs;
+                    pos = Vector2.Lerp(new Vector2(srcX, sDestY), new Vector2(sDestX, sDestY), mBuildTime);
                 }
 
                 if (mSelection == a)
                 {
-                    gfxMan.DrawText(mMenuList[a], new Vector2(dest.X, Y+dest.Y), starColor, vScale,1.2f, true);
+                    gfxMan.DrawText(mMenuList[a], new Vector2(pos.X, Y+pos.Y), textColor, vScale,1.2f, true);
                 }
                 else
                 {
                     Color gray = new Color(.3f, .3f, .3f);
-                    gray.A = starColor.A;
+                    gray.A = textColor.A;
                     // Unselected lines are drawn left-aligned 200 units left of the centre point,
                     // so wrapped text reads from a common left edge.
-                    gfxMan.DrawText(mMenuList[a], new Vector2(dest.X-200f, Y+dest.Y), gray, vScale,1.2f, false);
+                    gfxMan.DrawText(mMenuList[a], new Vector2(pos.X-200f, Y+pos.Y), gray, vScale,1.2f, false);
                 }
                 Y += Yoffset;
             }

@@ -199,8 +199,8 @@ namespace HotPotato
 				if (i % 2 == 1)
 				{
 					float offs = 400.0f;
-					float destX = sDestX - offs;
-					pos = Vector2.Lerp(new Vector2(destX, sDestY), new Vector2(sDestX, sDestY), mBuildTime);
+					float srcX = sDestX - offs;
+					pos = Vector2.Lerp(new Vector2(srcX, sDestY), new Vector2(sDestX, sDestY), mBuildTime);
 				}
 
 				gfxMan.DrawText(mMenuList[i], new Vector2(pos.X, srcYOffset + pos.Y), linecolor, itemScale, true);

@@ -223,18 +223,18 @@ namespace HotPotato
                     scale = titleScale + 0.2f + (mBuildTime == 1.0f ? mWorld.GetTextOscValue(0.17f) : 0.0f);
                 }
 
-                Vector2 offset = Vector2.Lerp(new Vector2(sSrcX, sSrcY), new Vector2(sDestX, sDestY), mBuildTime);
+                Vector2 pos = Vector2.Lerp(new Vector2(sSrcX, sSrcY), new Vector2(sDestX, sDestY), mBuildTime);
 
                 // Odd items slide in from the left (28) and even ones from the right (828), both
                 // ending at 428.
                 if ((i % 2) == 1)
                 {
-                    float delta = 400.0f;
-                    float baseOffset = sDestX - delta;
-                    offset = Vector2.Lerp(new Vector2(baseOffset, sDestY), new Vector2(sDestX, sDestY), mBuildTime);
+                    float offs = 400.0f;
+                    float srcX = sDestX - offs;
+                    pos = Vector2.Lerp(new Vector2(srcX, sDestY), new Vector2(sDestX, sDestY), mBuildTime);
                 }
 
-                gfxMan.DrawText(mMenuList[i], new Vector2(offset.X, y + offset.Y), col, scale, true);
+                gfxMan.DrawText(mMenuList[i], new Vector2(pos.X, y + pos.Y), col, scale, true);
 
                 y += h;
             }

@@ -162,11 +162,11 @@ namespace HotPotato
                 // the right. Both finish at x = 428.
                 if (index % 2 == 1)
                 {
-                    float textWidth = 400;
+                    float offs = 400;
 
-                    float xx = sDestX - textWidth;
+                    float srcX = sDestX - offs;
 
-                    buildPosition = Vector2.Lerp(new Vector2(xx, sDestY), new Vector2(sDestX, sDestY),  mBuildTime);
+                    buildPosition = Vector2.Lerp(new Vector2(srcX, sDestY), new Vector2(sDestX, sDestY),  mBuildTime);
                 }
 
                 
