@@ -257,7 +257,7 @@ namespace HotPotato
         public void Update(float elapsedTime)
         {
             // Values between 0 and 1 are read as the float overload, so this is opaque white.
-            // mBGColor is not read in the code shown.
+            // mBGColor is never read.
             mBGColor = new Color(1, 1, 1, 1f);           
 
             timecount += elapsedTime;

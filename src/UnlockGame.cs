@@ -24,7 +24,7 @@ namespace HotPotato
         const float sTitleDestX = 428;
         const float sTitleDestY = 210;
         /// <summary>
-        /// sTitle* constants are not read in the code shown.
+        /// The sTitle* constants are never read.
         /// </summary>
         const float sTitleSrcX = -428;
         const float sTitleSrcY = 210;
