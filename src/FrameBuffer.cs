@@ -158,11 +158,9 @@ namespace HotPotato
            // Magenta shows through only where the stretched texture leaves gaps or is transparent.
            mGraphics.GraphicsDevice.Clear(Color.Magenta);
 
-            Rectangle cDestRectangle = new Rectangle();
-
             Viewport vp = mGraphics.GraphicsDevice.Viewport;
 
-            cDestRectangle = new Rectangle(vp.X, mGraphics.GraphicsDevice.Viewport.Y, mGraphics.GraphicsDevice.Viewport.Width, mGraphics.GraphicsDevice.Viewport.Height);
+            Rectangle cDestRectangle = new Rectangle(vp.X, vp.Y, vp.Width, vp.Height);
 
             mSpriteBatch.Begin();
                 // The whole buffer is tinted by the line colour, so per-pixel colour written into
