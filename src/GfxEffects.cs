@@ -13,7 +13,7 @@ namespace HotPotato
         /// jittered bolt, advancing half the spacing per leg. Nothing is drawn when end.Y &lt;=
         /// start.Y.
         /// </summary>
-        public static void DrawFillBolt(GfxMan mGfxMan, Vector2 start, Vector2 end, float width, Color color, float spacing, float radius, int seed)
+        public static void DrawFillBolt(GfxMan gfxMan, Vector2 start, Vector2 end, float width, Color color, float spacing, float radius, int seed)
         {
             float curY = start.Y;
             Vector2 prevStart = new Vector2(start.X, start.Y);
@@ -35,19 +35,19 @@ namespace HotPotato
                 dest += GetRandomInRadius(radius);
 
 
-                DrawLineBolt(mGfxMan, prevStart, dest, width, color, spacing, radius);
+                DrawLineBolt(gfxMan, prevStart, dest, width, color, spacing, radius);
                 prevStart = dest;
 
                 curY += ySpacing;
             }
         }
 
-        public static void DrawCircleBolt(GfxMan mGfxMan, Vector2 circleCenter, float circleRadius, float width, Color color, float spacing, float radius, int seed)
+        public static void DrawCircleBolt(GfxMan gfxMan, Vector2 circleCenter, float circleRadius, float width, Color color, float spacing, float radius, int seed)
         {
-            DrawCircleBolt(mGfxMan, circleCenter, circleRadius, width, color, spacing, radius, seed, 15);
+            DrawCircleBolt(gfxMan, circleCenter, circleRadius, width, color, spacing, radius, seed, 15);
         }
 
-        public static void DrawCircleBolt(GfxMan mGfxMan, Vector2 circleCenter, float circleRadius, float width, Color color, float spacing, float radius, int seed, int segments)
+        public static void DrawCircleBolt(GfxMan gfxMan, Vector2 circleCenter, float circleRadius, float width, Color color, float spacing, float radius, int seed, int segments)
         {
             DrawLineBoltBegin(seed);
 
@@ -66,7 +66,7 @@ namespace HotPotato
             circlePoints.Add(circlePoints[0]);
             for (int i = 1; i < circlePoints.Count; i++)
             {
-                DrawLineBolt(mGfxMan, circlePoints[i - 1], circlePoints[i], width, color, spacing, radius);
+                DrawLineBolt(gfxMan, circlePoints[i - 1], circlePoints[i], width, color, spacing, radius);
             }
         }
 
@@ -79,7 +79,7 @@ namespace HotPotato
         /// Splits start-end into dist / spacing pieces and offsets each interior point by up to
         /// radius; the ends stay exact. A zero-length line divides by zero.
         /// </summary>
-        public static void DrawLineBolt(GfxMan mGfxMan, Vector2 start, Vector2 end, float width, Color color, float spacing, float radius)
+        public static void DrawLineBolt(GfxMan gfxMan, Vector2 start, Vector2 end, float width, Color color, float spacing, float radius)
         {
             Vector2 diff = end - start;
             float dist = diff.Length();
@@ -101,10 +101,10 @@ namespace HotPotato
             }
 
             points.Add(end);
-            mGfxMan.DrawLineConnected(points, width, color);
+            gfxMan.DrawLineConnected(points, width, color);
         }
 
-        public static void DrawLineBoltFixed(GfxMan mGfxMan, Vector2 start, Vector2 end, float width, Color color, float spacing, float radius)
+        public static void DrawLineBoltFixed(GfxMan gfxMan, Vector2 start, Vector2 end, float width, Color color, float spacing, float radius)
         {
             Vector2 diff = end - start;
             float dist = diff.Length();
@@ -125,7 +125,7 @@ namespace HotPotato
             }
 
             points.Add(end);
-            mGfxMan.DrawLineConnected(points, width, color);
+            gfxMan.DrawLineConnected(points, width, color);
         }
 
         /// <summary>
